@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Social : MonoBehaviour
+{
+
+    public bool mIsAppLeft = false;
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+    void OnApplicationFocus(bool hasFocus)
+    {
+        // Either callback marks the app as left, so the coroutines can tell whether the native app
+        // opened.
+        mIsAppLeft = !hasFocus;
+    }
+
+    void OnApplicationPause(bool pauseStatus)
+    {
+        mIsAppLeft = pauseStatus;
+    }
+
+    public void Facebook()
+    {
+        StartCoroutine(OpenFacebook());
+    }
+    IEnumerator OpenFacebook()
+    {
+        Application.OpenURL("fb://profile/000000000000000");
+        // If focus never left within a second, the native link did nothing and the web page opens
+        // instead.
+        yield return new WaitForSeconds(1);
+        if (mIsAppLeft == true)
+        {
+            // Reset so the next link check starts clear.
+            mIsAppLeft = false;
+        }
+        else
+        {
+           Application.OpenURL("https://www.facebook.com/weltevel");
+        }
+
+    }
+
+    public void Twitter()
+    {
+        StartCoroutine(OpenTwitter());
+    }
+    IEnumerator OpenTwitter()
+    {
+        Application.OpenURL("twitter:///user?screen_name=weltevel");
+        yield return new WaitForSeconds(1);
+        if (mIsAppLeft == true)
+        {
+            mIsAppLeft = false;
+        }
+        else
+        {
+            Application.OpenURL("http://www.twitter.com/weltevel");
+        }
+    }
+
+    public void Bowling()
+    {
+        Application.OpenURL("https://itunes.apple.com/us/app/draw-bowling/id0000000000?mt=8");
+    }
+}
