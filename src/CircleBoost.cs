@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CircleBoost : MonoBehaviour
+{
+	public int lifevalue;
+}
