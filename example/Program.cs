@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -107,12 +106,11 @@ public class Program
 			Find(words[1])?.GetComponent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData());
 		else if (Find(words[0]) is GameObject o)
 		{
-			MethodInfo method = null;
-			MonoBehaviour target = o.GetComponents<MonoBehaviour>().FirstOrDefault(c => (method = c.GetType().GetMethod(words.Length > 1 ? words[1] : "")) != null);
+			MonoBehaviour target = o.GetComponents<MonoBehaviour>().FirstOrDefault(c => words.Length > 1 && c.GetType().GetMethod(words[1]) != null);
 			if (target == null)
 				Console.WriteLine("No method " + string.Join(" ", words.Skip(1)) + " on " + o.name);
 			else
-				method.Invoke(target, words.Skip(2).Select(w => (object)bool.Parse(w)).ToArray());
+				target.GetType().GetMethod(words[1]).Invoke(target, words.Skip(2).Select(w => (object)bool.Parse(w)).ToArray());
 		}
 	}
 
