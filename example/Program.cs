@@ -1,6 +1,7 @@
 // The host's part that Unity plays: builds the scenes "start" and "game" from the objects and
 // inspector values that the scripts read, then hands the player's typed input to them.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -122,6 +123,8 @@ public class Program
 		return o;
 	}
 
+	public static List<int>[] Columns(GameManager game) => new[] { game.listOfBlocks, game.listOfBlocks1, game.listOfBlocks2, game.listOfBlocks3, game.listOfBlocks4 };
+
 	static void Show()
 	{
 		if (SceneManager.GetActiveScene().name == "start")
@@ -131,10 +134,9 @@ public class Program
 			return;
 		}
 		GameManager game = GameManager.Instance;
-		var columns = new[] { game.listOfBlocks, game.listOfBlocks1, game.listOfBlocks2, game.listOfBlocks3, game.listOfBlocks4 };
 		var shown = new[] { game.menuPanel, game.pausePanel, game.ratePanel, game.adButton }.Where(p => p.activeSelf).Select(p => p.name);
 		Console.WriteLine("[game] score " + game.scoretext.text + " | next " + game.nextBallSprite.color
-			+ " | columns " + string.Join(" ", columns.Select(c => "[" + string.Join(",", c) + "]"))
+			+ " | columns " + string.Join(" ", Columns(game).Select(c => "[" + string.Join(",", c) + "]"))
 			+ " | balls " + GameObject.FindGameObjectsWithTag("Ball").Length + " | bar " + game.Dropbar.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture)
 			+ " | shown " + string.Join(",", shown) + " | effect " + (GameObject.Find("Effect") != null ? "on" : "gone"));
 		if (game.menuPanel.activeSelf)

@@ -1,6 +1,5 @@
 // One test a job of ../shared/JOBS.md, each from example's scenes as the program loads them.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -31,7 +30,6 @@ public class JobTests
 	static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 	static GameObject[] Balls() => GameObject.FindGameObjectsWithTag("Ball");
 	static int[] Lives() => GameObject.FindGameObjectsWithTag("Block").Select(b => b.GetComponent<CircleBoost>().lifevalue).ToArray();
-	static List<int>[] Columns(GameManager g) => new[] { g.listOfBlocks, g.listOfBlocks1, g.listOfBlocks2, g.listOfBlocks3, g.listOfBlocks4 };
 	static float Bar(GameManager g) => g.Dropbar.transform.position.y;
 
 	[Fact]
@@ -69,7 +67,7 @@ public class JobTests
 		PlayerLoop.Frame();
 		GameManager game = GameManager.Instance;
 		Assert.Equal("game", SceneManager.GetActiveScene().name);
-		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, Columns(game).SelectMany(c => c));
+		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, Program.Columns(game).SelectMany(c => c));
 		Assert.Equal(5, Lives().Length);
 		Assert.All(Lives(), life => Assert.InRange(life, 15, 23));
 		Assert.Contains("Ad: hide banner", output.ToString());
@@ -113,7 +111,7 @@ public class JobTests
 		PlayerLoop.Frame();
 		Assert.NotEmpty(Lives().Skip(10));
 		Assert.All(Lives().Skip(10), life => Assert.InRange(life, 30, 47));
-		int[] items = Columns(game).Where(c => c.Count == 3).Select(c => c[2]).ToArray();
+		int[] items = Program.Columns(game).Where(c => c.Count == 3).Select(c => c[2]).ToArray();
 		Assert.All(items, item => Assert.InRange(item, 0, 1));
 		Assert.All(items.Zip(items.Skip(1)), pair => Assert.NotEqual(pair.First, pair.Second));
 		game.addscore();
@@ -202,7 +200,7 @@ public class JobTests
 		Assert.Equal("game", SceneManager.GetActiveScene().name);
 		Assert.NotSame(game, GameManager.Instance);
 		Assert.Equal("0", GameManager.Instance.scoretext.text);
-		Assert.All(Columns(GameManager.Instance), c => Assert.Single(c));
+		Assert.All(Program.Columns(GameManager.Instance), c => Assert.Single(c));
 		GameManager.Instance.clickHomebutton();
 		PlayerLoop.Frame();
 		Assert.Equal("start", SceneManager.GetActiveScene().name);
