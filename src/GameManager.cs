@@ -171,14 +171,19 @@ public class GameManager : MonoBehaviour
 				move++;
 			}
 		
-		// Every 979 moves a new row spawns. A score below 1 is lifted to 15 so that row uses the
-		// 11 to 100 tier.
+		// Every 979 moves a new row spawns. A score below 1 is lifted to 15 for that row alone, so it
+		// uses the 11 to 100 tier and the player's score stays as earned.
 		if (move == 979) {
             if (score < 1)
             {
                 score = 15;
+                generateItems ();
+                score = 0;
             }
-            Invoke ("generateItems", -0.01f);
+            else
+            {
+                Invoke ("generateItems", -0.01f);
+            }
 			move = 0;
 		
 		}

@@ -20,13 +20,15 @@ public class Social : MonoBehaviour
     void OnApplicationFocus(bool hasFocus)
     {
         // Either callback marks the app as left, so the coroutines can tell whether the native app
-        // opened.
-        mIsAppLeft = !hasFocus;
+        // opened. Coming back leaves the mark for the check.
+        if (!hasFocus)
+            mIsAppLeft = true;
     }
 
     void OnApplicationPause(bool pauseStatus)
     {
-        mIsAppLeft = pauseStatus;
+        if (pauseStatus)
+            mIsAppLeft = true;
     }
 
     public void Facebook()
@@ -35,6 +37,7 @@ public class Social : MonoBehaviour
     }
     IEnumerator OpenFacebook()
     {
+        mIsAppLeft = false;
         Application.OpenURL("fb://profile/000000000000000");
         // If focus never left within a second, the native link did nothing and the web page opens
         // instead.
@@ -57,6 +60,7 @@ public class Social : MonoBehaviour
     }
     IEnumerator OpenTwitter()
     {
+        mIsAppLeft = false;
         Application.OpenURL("twitter:///user?screen_name=weltevel");
         yield return new WaitForSeconds(1);
         if (mIsAppLeft == true)

@@ -106,16 +106,16 @@ public class JobTests
 		PlayerLoop.Frame();
 		Assert.Equal(10, Lives().Length);
 		Assert.Equal(.06f, Bar(game), 3);
-		PlayerLoop.Run(977 * .02f);
+		PlayerLoop.Run(976 * .02f);
 		Assert.Equal(10, Lives().Length);
-		PlayerLoop.Frame();
+		PlayerLoop.Run(.04f);
 		Assert.NotEmpty(Lives().Skip(10));
 		Assert.All(Lives().Skip(10), life => Assert.InRange(life, 30, 47));
 		int[] items = Program.Columns(game).Where(c => c.Count == 3).Select(c => c[2]).ToArray();
 		Assert.All(items, item => Assert.InRange(item, 0, 1));
 		Assert.All(items.Zip(items.Skip(1)), pair => Assert.NotEqual(pair.First, pair.Second));
 		game.addscore();
-		Assert.Equal("16", game.scoretext.text);
+		Assert.Equal("1", game.scoretext.text);
 	}
 
 	[Fact]
