@@ -154,8 +154,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            int temp = Random.Range(0, listOfColors.Count);
-            nextBallNum = listOfColors[temp];
+            nextBallNum = listOfColors[Random.Range(0, listOfColors.Count)];
         }
         
     }
@@ -239,7 +238,7 @@ public class GameManager : MonoBehaviour
                     itemindex = 0;
                 }
 
-                GameObject blocks = Instantiate(items[itemindex], spawnpoints[i].transform.position, spawnRotation) as GameObject;
+                GameObject blocks = Instantiate(items[itemindex], spawnpoints[i].transform.position, spawnRotation);
                 blocks.transform.SetParent(Dropbar.transform);
                 
 
@@ -375,8 +374,7 @@ public class GameManager : MonoBehaviour
 				best = score;
                 PlayerPrefs.SetInt ("Best", best);
 				besttext.text = ("Best Score: " + best.ToString());
-				long myScore = System.Convert.ToInt64 (PlayerPrefs.GetInt ("Best"));
-				GameServices.Instance.SubmitScore (myScore, LeaderboardNames.score, null);
+				GameServices.Instance.SubmitScore (best, LeaderboardNames.score, null);
 			}
 			
 		}
