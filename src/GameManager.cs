@@ -45,8 +45,8 @@ public class GameManager : MonoBehaviour
 	public bool paused = false;
 
 	int movestep;
-	int getRangeNum = 0;
-	int rangeRadomNum;
+	int lastRangeNum = 0;
+	int rangeRandomNum;
 
 	int score;
     int best;
@@ -62,13 +62,13 @@ public class GameManager : MonoBehaviour
     bool firstMove = false;
     public bool stopBall = false;
     public bool end;
-    float amountBlocks = 0;
+    float emptyChance = 0;
     
 	void Start ()
 	{
         MakeNextBall();
         MakeNextColor();
-		amountBlocks = 0;
+		emptyChance = 0;
         Advertisements.Instance.HideBanner();
         Application.targetFrameRate = 60;
         generateItems ();
@@ -94,13 +94,13 @@ public class GameManager : MonoBehaviour
 	{
 		nextBallSprite.color = Color.white;
 		stopBall = true;
-		StartCoroutine(S());
+		StartCoroutine(ShowNextBall());
 
 	}
 	/// <summary>
 	/// Holds stopBall for 0.1 + time + 0.1 seconds, e.g. 1.2 s in the opening tier.
 	/// </summary>
-	IEnumerator S()
+	IEnumerator ShowNextBall()
 	{
 		yield return new WaitForSeconds (.1f);
 		MakeNextColor ();
@@ -199,38 +199,38 @@ public class GameManager : MonoBehaviour
 		{
 
 			Quaternion spawnRotation = Quaternion.Euler(new Vector3(0f,0f,0f));
-            // amountBlocks is a percent chance to leave this spawn point empty, e.g. 17 leaves
+            // emptyChance is a percent chance to leave this spawn point empty, e.g. 17 leaves
             // about 17 of 100 points empty. It is raised inside the branch below, so a tier change
             // only takes effect from the next spawn point.
-            if (Random.Range(0, 100) >= amountBlocks)
+            if (Random.Range(0, 100) >= emptyChance)
             {
                 if (score >= 11 && score < 100)
                 {
                     time = .9f;
-                    itemindex = getranddomnum(0, items.Length - 3);
+                    itemindex = getrandomnum(0, items.Length - 3);
                     maxballs = 2;
-					amountBlocks = 17;
+					emptyChance = 17;
                 }
                 else if (score >= 100 && score < 400)
                 {
                     time = .8f;
-                    itemindex = getranddomnum(0, items.Length - 2);
+                    itemindex = getrandomnum(0, items.Length - 2);
                     maxballs = Random.Range(2, 3);
-                    amountBlocks = 15;
+                    emptyChance = 15;
                 }
                 else if (score >= 400 && score < 1000)
                 {
                     time = .7f;
-                    itemindex = getranddomnum(0, items.Length - 1);
+                    itemindex = getrandomnum(0, items.Length - 1);
                     maxballs = Random.Range(2, 4);
-                    amountBlocks = 10;
+                    emptyChance = 10;
                 }
                 else if (score >= 1000)
                 {
                     time = .6f;
-                    itemindex = getranddomnum(0, items.Length);
+                    itemindex = getrandomnum(0, items.Length);
                     maxballs = Random.Range(3, 4);
-                    amountBlocks = 5;
+                    emptyChance = 5;
                 }
                 else
                 {
@@ -275,16 +275,16 @@ public class GameManager : MonoBehaviour
 	/// twice in a row. The range must hold at least two values, since Random.Range(int, int)
 	/// excludes max.
 	/// </summary>
-	int getranddomnum(int min, int max)
+	int getrandomnum(int min, int max)
 	{
 
 		do {
-			rangeRadomNum = Random.Range (min, max);
-		} while(getRangeNum == rangeRadomNum);
+			rangeRandomNum = Random.Range (min, max);
+		} while(lastRangeNum == rangeRandomNum);
 		
-		getRangeNum = rangeRadomNum; 
+		lastRangeNum = rangeRandomNum; 
 		
-		return getRangeNum;
+		return lastRangeNum;
 	}
 	public void addscore()
 	{
