@@ -25,12 +25,12 @@ public class Shooter : MonoBehaviour {
         if (GameManager.Instance.stopBall == false)
         {
             // Spawn x is picked at random within 0.2 units either side of the shooter.
-            float ballvelX = Random.Range(this.transform.position.x - 0.2f, this.transform.position.x + 0.2f);
+            float ballPosX = Random.Range(this.transform.position.x - 0.2f, this.transform.position.x + 0.2f);
 
             // Uses the current nextBallNum, before MakeNextBall is called below.
             GameObject ball = Instantiate(GameManager.Instance.balls[GameManager.Instance.nextBallNum]);
 
-            ball.transform.position = new Vector3(ballvelX, transform.position.y, 0);
+            ball.transform.position = new Vector3(ballPosX, transform.position.y, 0);
 
             // Force follows this object's rotation through transform.up.
             ball.GetComponent<Rigidbody2D>().AddForce(transform.up * 600);

@@ -38,7 +38,7 @@ using UnityEngine;
        
 }	
 
-	public void SoundNnOFF(bool yn)
+	public void SoundOnOFF(bool yn)
 	{ 
         // true mutes and stores 2; false unmutes and stores 0, which is read as on.
         soundS.mute = yn;

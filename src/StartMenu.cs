@@ -27,7 +27,7 @@ public class StartMenu : MonoBehaviour {
         // The button sprite, not the saved pref, decides the current state.
         if(soundBut.sprite == sON)
         {
-            SoundManager.instance.SoundNnOFF(true);
+            SoundManager.instance.SoundOnOFF(true);
             soundBut.sprite = sOFF;
 
             
@@ -36,7 +36,7 @@ public class StartMenu : MonoBehaviour {
         else
         {
             SoundManager.instance.Click();
-            SoundManager.instance.SoundNnOFF(false);
+            SoundManager.instance.SoundOnOFF(false);
             soundBut.sprite = sON;
 
            
